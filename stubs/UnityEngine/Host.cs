@@ -22,7 +22,7 @@ namespace UnityEngine
 
 		public static void Print(string line) => Output.WriteLine(line);
 
-		/// <summary>Replaces the scene: its objects and coroutines go, statics stay.</summary>
+		/// <summary>Replaces the scene: its objects and coroutines go, statics stay; the new ones start.</summary>
 		public static void Load(int index)
 		{
 			objects.Clear();
@@ -31,23 +31,23 @@ namespace UnityEngine
 			Application.loadedLevel = index;
 			Print("scene: " + Scenes[index].name);
 			Scenes[index].build();
+			StartBehaviours();
 		}
 
 		public static void Touch(Vector2 position) => Input.touches.Add(new Touch { phase = TouchPhase.Began, position = position });
 		public static void MouseDown(int button) => Input.mouseButtons.Add(button);
 		public static void KeyUp(KeyCode key) => Input.keysUp.Add(key);
 
-		/// <summary>One frame of 1/60 s: Start, Update, coroutines whose wait is over, LateUpdate, then the level asked for.</summary>
-		public static void Frame()
+		/// <summary>
+		/// One frame of 1/60 s: Start where not yet done, the frame's button clicks, Update, coroutines
+		/// whose wait is over, LateUpdate, then the level asked for.
+		/// </summary>
+		public static void Frame(System.Action clicks = null)
 		{
 			Time.deltaTime = Time.timeScale / 60f;
 			clock += Time.deltaTime;
-			List<MonoBehaviour> behaviours = objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
-			foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started))
-			{
-				behaviour.started = true;
-				Call(behaviour, "Start");
-			}
+			List<MonoBehaviour> behaviours = StartBehaviours();
+			clicks?.Invoke();
 			behaviours.ForEach(b => Call(b, "Update"));
 			foreach (var coroutine in coroutines.Where(c => clock >= c.resumeAt - 1e-6).ToList())
 			{
@@ -59,6 +59,18 @@ namespace UnityEngine
 			Input.mouseButtons.Clear();
 			Input.keysUp.Clear();
 			if (pending is int index) Load(index);
+		}
+
+		/// <summary>Calls Start on each behaviour of an active object not yet started, and gives all those behaviours.</summary>
+		static List<MonoBehaviour> StartBehaviours()
+		{
+			List<MonoBehaviour> behaviours = objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+			foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started))
+			{
+				behaviour.started = true;
+				Call(behaviour, "Start");
+			}
+			return behaviours;
 		}
 
 		/// <summary>Runs the routine up to its next yield, and waits out the scaled seconds it yields.</summary>

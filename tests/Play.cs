@@ -1,0 +1,54 @@
+// Drives the game as the example does, through its scenes and its commands.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+// The engine's and the game's state is static, so the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public class Play
+{
+	readonly StringWriter printed = new();
+
+	/// <summary>Starts the game at the intro with only these values saved.</summary>
+	public Play(params (string key, int value)[] saved)
+	{
+		PlayerPrefs.DeleteAll();
+		foreach ((string key, int value) in saved) PlayerPrefs.SetInt(key, value);
+		Host.Output = printed;
+		Game.Start();
+	}
+
+	/// <summary>A new series with runner 3 picked, on the standings screen.</summary>
+	public static Play Standings(string start = "NormalGameStart")
+	{
+		Play play = new Play();
+		play.Run("wait 6", "mouse", "click player3Chose", "click " + start);
+		return play;
+	}
+
+	/// <summary>Runs the command lines and gives what was printed since the last call.</summary>
+	public string Run(params string[] lines)
+	{
+		foreach (string line in lines) Game.Run(line);
+		string text = printed.ToString();
+		printed.GetStringBuilder().Clear();
+		return text;
+	}
+
+	/// <summary>From the standings: starts the race and taps the pedals in turn until the player finishes.</summary>
+	public string Race()
+	{
+		string text = Run("click GameStart", "wait 3");
+		GameManager game = Find<GameManager>("GameManager");
+		for (int taps = 0; taps < 2000 && game.playerStatus[PlayerPrefs.GetInt("playerChoice")] != 5; taps++)
+			text += Run("tap left", "tap right");
+		return text;
+	}
+
+	public static T Find<T>(string name) => Host.Objects.First(o => o.name == name).GetComponent<T>();
+
+	public static string Label(string name) => Find<UILabel>(name).text;
+
+	public static bool Shown(string name) => Scenes.Visible(Host.Objects.First(o => o.name == name));
+}

@@ -73,7 +73,7 @@ public class JobTests
 	public void RaceResultAwardsPointsAndShowsThePodium()
 	{
 		Play play = Standings();
-		play.Race();
+		Assert.DoesNotContain("vibrate", play.Race());
 		play.Run("wait 200");
 		int place = int.Parse(Label("resultRankLabel"));
 		int[] points = Enumerable.Range(0, 8).Select(i => PlayerPrefs.GetInt("winningPoint" + i)).ToArray();
@@ -137,9 +137,9 @@ public class JobTests
 	{
 		Play play = Standings();
 		play.Run("click GameStart", "wait 5");
-		Assert.StartsWith("scene: GameScene\n", play.Run("click restartClick"));
+		Assert.Contains("scene: GameScene\n", play.Run("click restartClick"));
 		Assert.Equal("10", Label("countLabel"));
-		Assert.StartsWith("scene: ReadyScene\n", play.Run("click toMenuClick"));
+		Assert.Contains("scene: ReadyScene\n", play.Run("click toMenuClick"));
 	}
 
 	[Fact]

@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Game
@@ -36,7 +37,8 @@ public static class Game
 			case "wait" when float.TryParse(argument, out float seconds):
 				for (int frame = 0; frame < Math.Round(seconds * 60f) && !Host.HasQuit; frame++) Host.Frame();
 				break;
-			case "click" when Scenes.clickScript?.GetType().GetMethod(argument ?? "") is { } button:
+			case "click" when Scenes.clickScript?.GetType().GetMethod(argument ?? "",
+				BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes) is { } button:
 				Host.Frame(() => button.Invoke(Scenes.clickScript, null));
 				break;
 			case "tap" when argument is "left" or "right":

@@ -39,7 +39,12 @@ public static class Game
 				break;
 			case "click" when Scenes.clickScript?.GetType().GetMethod(argument ?? "",
 				BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes) is { } button:
-				Host.Frame(() => button.Invoke(Scenes.clickScript, null));
+				Host.Frame(() =>
+				{
+					// A clicked NGUI toggle flips its value, then calls the handler wired to it.
+					if (Scenes.toggles.TryGetValue(argument, out UIToggle toggle)) toggle.value = !toggle.value;
+					button.Invoke(Scenes.clickScript, null);
+				});
 				break;
 			case "tap" when argument is "left" or "right":
 				// A touch that begins in the pedal's lower quarter of the screen.
@@ -67,22 +72,22 @@ public static class Game
 		}
 	}
 
-	/// <summary>What an object shows: label text, sprite, toggle, camera, colour, and a runner's animation and place.</summary>
+	/// <summary>What an object shows: label text, sprite, toggle, camera, colour, and a runner's animation; a runner's or a moved sprite's place.</summary>
 	static string Shows(GameObject o)
 	{
 		string Colour(Color c) => $"rgba({c.r:0.##}, {c.g:0.##}, {c.b:0.##}, {c.a:0.##})";
+		Vector3 position = o.transform.localPosition;
+		string place = $" at ({position.x:0.##}, {position.y:0.##}, {position.z:0.##})";
 		string[] parts =
 		{
 			o.GetComponent<UILabel>() is UILabel label ? $"label \"{label.text}\"" : null,
-			o.GetComponent<UISprite>() is UISprite sprite ? $"sprite {sprite.spriteName} {Colour(sprite.color)}" : null,
+			o.GetComponent<UISprite>() is UISprite sprite ? $"sprite {sprite.spriteName} {Colour(sprite.color)}" + (position == default ? "" : place) : null,
 			o.GetComponent<UIToggle>() is UIToggle toggle ? $"toggle {toggle.value}" : null,
 			o.GetComponent<Camera>() is Camera camera
 				? $"camera rect ({camera.rect.x:0.##}, {camera.rect.y:0.##}, {camera.rect.width:0.##}, {camera.rect.height:0.##}) {Colour(camera.backgroundColor)}"
 				: null,
 			o.GetComponent<Renderer>() is Renderer renderer ? "colour " + Colour(renderer.material.color) : null,
-			o.GetComponent<Animation>()?.playing is string playing
-				? $"plays {playing} at ({o.transform.localPosition.x:0.##}, {o.transform.localPosition.y:0.##}, {o.transform.localPosition.z:0.##})"
-				: null,
+			o.GetComponent<Animation>()?.playing is string playing ? $"plays {playing}" + place : null,
 		};
 		return string.Join(", ", parts.Where(p => p != null));
 	}

@@ -9,6 +9,9 @@ public static class Scenes
 	/// <summary>Where a widget sits inside another, so that it shows only while that one is active.</summary>
 	static readonly Dictionary<GameObject, GameObject> parents = new();
 
+	/// <summary>The toggle that each of the click script's toggle handlers is wired to, flipped as it is clicked.</summary>
+	public static readonly Dictionary<string, UIToggle> toggles = new();
+
 	/// <summary>The scene's click script, whose public methods the NGUI buttons call.</summary>
 	public static MonoBehaviour clickScript;
 
@@ -36,6 +39,8 @@ public static class Scenes
 		sprite.spriteName = name;
 		return sprite;
 	}
+
+	static UIToggle Toggle(string name, string click) => toggles[click] = Add<UIToggle>(name);
 
 	static UILabel Label(string name, string text, bool active = true, Component parent = null)
 	{
@@ -65,6 +70,7 @@ public static class Scenes
 	static T Manager<T>() where T : MonoBehaviour, new()
 	{
 		parents.Clear();
+		toggles.Clear();
 		GameObject o = Make(typeof(T).Name);
 		o.AddComponent<AudioSource>();
 		return o.AddComponent<T>();
@@ -110,8 +116,8 @@ public static class Scenes
 		ReadyManager manager = Manager<ReadyManager>();
 		clickScript = manager.gameObject.AddComponent<ReadyClickScript>();
 		manager.buttonClickSound = Clip("buttonClick");
-		manager.soundSetting = Add<UIToggle>("soundSetting");
-		manager.vibrateSetting = Add<UIToggle>("vibrateSetting");
+		manager.soundSetting = Toggle("soundSetting", "soundToggleClick");
+		manager.vibrateSetting = Toggle("vibrateSetting", "vibrateToggleClick");
 		manager.pauseBack = Sprite("pauseBack", false);
 		manager.loadingSprite = Sprite("loadingSprite", false);
 		manager.yourRankLabel = Label("yourRankLabel", "");
@@ -155,8 +161,8 @@ public static class Scenes
 		manager.pauseBack = Sprite("pauseBack", false);
 		manager.pauseButton = Sprite("pauseButton");
 		manager.backcube = Add<Renderer>("backcube").gameObject;
-		manager.soundSetting = Add<UIToggle>("soundSetting");
-		manager.vibrateSetting = Add<UIToggle>("vibrateSetting");
+		manager.soundSetting = Toggle("soundSetting", "soundToggleClick");
+		manager.vibrateSetting = Toggle("vibrateSetting", "vibrateToggleClick");
 		manager.players = Runners(-0.5f);
 		manager.cubes = Cubes();
 		manager.mapBack = Sprite("mapBack");
@@ -168,8 +174,8 @@ public static class Scenes
 	{
 		EndingManager manager = Manager<EndingManager>();
 		clickScript = manager.gameObject.AddComponent<EndingClickScript>();
-		manager.soundSetting = Add<UIToggle>("soundSetting");
-		manager.vibrateSetting = Add<UIToggle>("vibrateSetting");
+		manager.soundSetting = Toggle("soundSetting", "soundToggleClick");
+		manager.vibrateSetting = Toggle("vibrateSetting", "vibrateToggleClick");
 		manager.pauseBack = Sprite("pauseBack", false);
 		manager.playButton = Sprite("playButton", false);
 		manager.cylinder = Add<Renderer>("cylinder").gameObject;

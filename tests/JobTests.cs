@@ -60,6 +60,9 @@ public class JobTests
 		play.Run("wait 1.5");
 		Assert.True(Shown("goLabel") && Shown("countLabel") && Shown("leftButton"));
 		Assert.Equal("greenlight", Find<UISprite>("lights").spriteName);
+		play.Run("tap left", "tap right", "tap left");
+		Assert.Equal((Find<Transform>("runner3").localPosition.x + 0.5f) * 10f - 250f,
+			Find<Transform>("mapPlayer3").localPosition.x, 3);
 
 		string printed = play.Race() + play.Run("wait 200");
 		Assert.Contains("sound: combo3", printed);
@@ -112,24 +115,27 @@ public class JobTests
 	}
 
 	[Fact]
-	public void SoundAndVibrationTogglesAreSaved()
+	public void SoundAndVibrationTogglesAreSavedAndShown()
 	{
+		(int, int, bool, bool) Settings() => (PlayerPrefs.GetInt("isSoundOn"), PlayerPrefs.GetInt("isVibrateOn"),
+			Find<UIToggle>("soundSetting").value, Find<UIToggle>("vibrateSetting").value);
+
 		Play play = Standings();
 		Assert.Equal("music: stop\n", play.Run("click soundToggleClick"));
 		play.Run("click vibrateToggleClick");
-		Assert.Equal((1, 0), (PlayerPrefs.GetInt("isSoundOn"), PlayerPrefs.GetInt("isVibrateOn")));
+		Assert.Equal((1, 0, true, false), Settings());
 
 		play.Run("click GameStart");
-		Assert.Equal((true, false), (Find<UIToggle>("soundSetting").value, Find<UIToggle>("vibrateSetting").value));
+		Assert.Equal((1, 0, true, false), Settings());
 		Assert.Equal("music: play\n", play.Run("click soundToggleClick"));
 		play.Run("click vibrateToggleClick");
-		Assert.Equal((0, 1), (PlayerPrefs.GetInt("isSoundOn"), PlayerPrefs.GetInt("isVibrateOn")));
+		Assert.Equal((0, 1, false, true), Settings());
 
 		play = new Play(("isSelected", 1), ("winningPoint0", 100));
 		play.Run("wait 10", "click GameStart");
 		Assert.Equal("music: stop\n", play.Run("click soundToggleClick"));
 		play.Run("click vibrateToggleClick");
-		Assert.Equal((1, 0), (PlayerPrefs.GetInt("isSoundOn"), PlayerPrefs.GetInt("isVibrateOn")));
+		Assert.Equal((1, 0, true, false), Settings());
 	}
 
 	[Fact]

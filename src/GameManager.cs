@@ -205,7 +205,7 @@ public class GameManager : MonoBehaviour {
 		soundAudio = gameObject.AddComponent<AudioSource> ();
 		soundAudio.volume = 0.1f;
 
-		backcube.GetComponent<Renderer>().material.color = new Color ( 255f,255f,255f,255f );
+		backcube.GetComponent<Renderer>().material.color = new Color ( 1f,1f,1f,1f );
 
 		playerChoice = PlayerPrefs.GetInt ("playerChoice");
 		player = players[playerChoice];

@@ -138,7 +138,7 @@ public class ReadyManager : MonoBehaviour {
             }
         }
 
-        backCube.GetComponent<Renderer>().material.color = new Color(255.0f, 255.0f, 255.0f, 255.0f);
+        backCube.GetComponent<Renderer>().material.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
         playerChoice = PlayerPrefs.GetInt("playerChoice", 0);
         // Any runner reaching this total ends the series; the default of 100 applies before
         // selection writes it.

@@ -158,46 +158,46 @@ public class ReadyManager : MonoBehaviour {
         // selection sort.
         for(int index = 0; index < players.Length - 1; ++index)
         {
-            int minIndex = index;
-            int minValue = ranking[index].points;
+            int maxIndex = index;
+            int maxPoints = ranking[index].points;
 
             for(int index2 = index + 1; index2 < players.Length; ++index2)
             {                
-                // Once the picked runner holds minIndex it keeps it against every runner with
+                // Once the picked runner holds maxIndex it keeps it against every runner with
                 // equal points.
-                if (minValue == ranking[index2].points) // same points.
+                if (maxPoints == ranking[index2].points) // same points.
                 {
-                    if (ranking[minIndex].playerNo == playerChoice)
+                    if (ranking[maxIndex].playerNo == playerChoice)
                     {
                         // same, but picked it already. skip.
                     }
                     else if (ranking[index2].playerNo == playerChoice)
                     {
                         // same, but it was not picked. switch.
-                        minIndex = index2;
-                        minValue = ranking[index2].points;
+                        maxIndex = index2;
+                        maxPoints = ranking[index2].points;
                     }
                     else
                     {
                         // same, but anyway it wasn't player's one.
-                        if (ranking[index2].playerNo < ranking[minIndex].playerNo)
+                        if (ranking[index2].playerNo < ranking[maxIndex].playerNo)
                         {
-                            minIndex = index2;
-                            minValue = ranking[index2].points;
+                            maxIndex = index2;
+                            maxPoints = ranking[index2].points;
                         }
                     }
                 }
-                else if (minValue < ranking[index2].points)
+                else if (maxPoints < ranking[index2].points)
                 {
-                    minIndex = index2;
-                    minValue = ranking[index2].points;
+                    maxIndex = index2;
+                    maxPoints = ranking[index2].points;
                 }
             }
-            if (minIndex != index)
+            if (maxIndex != index)
             {
                 RankingInfo temp = ranking[index];
-                ranking[index] = ranking[minIndex];
-                ranking[minIndex] = temp;
+                ranking[index] = ranking[maxIndex];
+                ranking[maxIndex] = temp;
             }
         }  
         

@@ -181,13 +181,13 @@ public class GameManager : MonoBehaviour {
 
 		isSoundOn = PlayerPrefs.GetInt ("isSoundOn", 0);
 		isVibrateOn = PlayerPrefs.GetInt ("isVibrateOn", 1);
-		// 0, 1 and anything else select the three difficulty tiers. Stored levelRun and
+		// Easy, Normal and anything else select the three difficulty tiers. Stored levelRun and
 		// levelPenalty override these defaults; showResult writes them after each race.
-		int normalExpert = PlayerPrefs.GetInt ("NormalExpert", 0);
-		if (normalExpert == 0) {
+		int normalExpert = PlayerPrefs.GetInt ("NormalExpert", (int)SelectManager.EasyNormalExpert.Easy);
+		if (normalExpert == (int)SelectManager.EasyNormalExpert.Easy) {
 			levelRun = PlayerPrefs.GetFloat ("levelRun", 6.2f);
 			levelPenalty = PlayerPrefs.GetFloat ("levelPenalty", 3.1f);
-		} else if (normalExpert == 1) {
+		} else if (normalExpert == (int)SelectManager.EasyNormalExpert.Normal) {
 			levelRun = PlayerPrefs.GetFloat ("levelRun", 7.2f);
 			levelPenalty = PlayerPrefs.GetFloat ("levelPenalty", 3.6f);
 		} else {
@@ -658,7 +658,7 @@ public class GameManager : MonoBehaviour {
 				break;
 			}
 		}
-		int normalExpert = PlayerPrefs.GetInt ("NormalExpert", 0);
+		int normalExpert = PlayerPrefs.GetInt ("NormalExpert", (int)SelectManager.EasyNormalExpert.Easy);
 		if(isGameEnding)
 		{
 			reOrEnd.text = "AWARD";
@@ -669,10 +669,10 @@ public class GameManager : MonoBehaviour {
 			// standing sets it: top 2 is hardest, then 3–4, then 5–6, then 7–8.
 			if(PlayerPrefs.GetInt("winningPoint" + playerChoice, 0) == 0)
 			{
-				if (normalExpert == 0) {
+				if (normalExpert == (int)SelectManager.EasyNormalExpert.Easy) {
 					PlayerPrefs.SetFloat ("levelRun", 6.2f);
 					PlayerPrefs.SetFloat ("levelPenalty", 3.1f);
-				} else if (normalExpert == 1) {
+				} else if (normalExpert == (int)SelectManager.EasyNormalExpert.Normal) {
 					PlayerPrefs.SetFloat ("levelRun", 7.2f);
 					PlayerPrefs.SetFloat ("levelPenalty", 3.6f);
 				} else {
@@ -682,10 +682,10 @@ public class GameManager : MonoBehaviour {
 			}
 			else if(playerTotalRanking < 3)
 			{
-				if (normalExpert == 0) {
+				if (normalExpert == (int)SelectManager.EasyNormalExpert.Easy) {
 					PlayerPrefs.SetFloat ("levelRun", 7f);
 					PlayerPrefs.SetFloat ("levelPenalty", 3.5f);
-				} else if (normalExpert == 1) {
+				} else if (normalExpert == (int)SelectManager.EasyNormalExpert.Normal) {
 					PlayerPrefs.SetFloat ("levelRun", 8f);
 					PlayerPrefs.SetFloat ("levelPenalty", 4f);
 				} else {
@@ -695,10 +695,10 @@ public class GameManager : MonoBehaviour {
 			}
 			else if(playerTotalRanking < 5)
 			{
-				if (normalExpert == 0) {
+				if (normalExpert == (int)SelectManager.EasyNormalExpert.Easy) {
 					PlayerPrefs.SetFloat ("levelRun", 6.8f);
 					PlayerPrefs.SetFloat ("levelPenalty", 3.4f);
-				} else if (normalExpert == 1) {
+				} else if (normalExpert == (int)SelectManager.EasyNormalExpert.Normal) {
 					PlayerPrefs.SetFloat ("levelRun", 7.8f);
 					PlayerPrefs.SetFloat ("levelPenalty", 3.9f);
 				} else {
@@ -708,10 +708,10 @@ public class GameManager : MonoBehaviour {
 			}
 			else if(playerTotalRanking < 7)
 			{
-				if (normalExpert == 0) {
+				if (normalExpert == (int)SelectManager.EasyNormalExpert.Easy) {
 					PlayerPrefs.SetFloat ("levelRun", 6.6f);
 					PlayerPrefs.SetFloat ("levelPenalty", 3.3f);
-				} else if (normalExpert == 1) {
+				} else if (normalExpert == (int)SelectManager.EasyNormalExpert.Normal) {
 					PlayerPrefs.SetFloat ("levelRun", 7.6f);
 					PlayerPrefs.SetFloat ("levelPenalty", 3.8f);
 				} else {
@@ -721,10 +721,10 @@ public class GameManager : MonoBehaviour {
 			}
 			else
 			{
-				if (normalExpert == 0) {
+				if (normalExpert == (int)SelectManager.EasyNormalExpert.Easy) {
 					PlayerPrefs.SetFloat ("levelRun", 6.4f);
 					PlayerPrefs.SetFloat ("levelPenalty", 3.2f);
-				} else if (normalExpert == 1) {
+				} else if (normalExpert == (int)SelectManager.EasyNormalExpert.Normal) {
 					PlayerPrefs.SetFloat ("levelRun", 7.4f);
 					PlayerPrefs.SetFloat ("levelPenalty", 3.7f);
 				} else {

@@ -12,9 +12,6 @@ public class GameClickScript : MonoBehaviour {
 		GameOver,
 		TimeOver
 	};
-		
-	public GameClickScript() {
-	}
 	
 	/// <summary>
 	/// One button both pauses and resumes; in GameOver or TimeOver it does nothing.

@@ -67,9 +67,7 @@ public class IntroManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        Vector3 t = new Vector3();
-
-        t = player.transform.localPosition;
+        Vector3 t = player.transform.localPosition;
         // Moves 0.1 units per second, so from z = 0 the yellow band at -8.5 is reached after about
         // 85 seconds.
         t.z -= Time.deltaTime / 10;
